@@ -9,10 +9,10 @@ using Mirror;
 
 namespace modtolocatefriends;
 
-[BepInPlugin("lanretro.bigwalk.playerlocate", "Player Locator", "1.0.0")]
+[BepInPlugin(ourguid, "Player Locator", "1.0.0")]
 public class Plugin : BasePlugin
 {
-   public const string ourrguidd = "lanretro.bigwalk.playerlocate";
+   public const string ourguid = "lanretro.bigwalk.playerlocate";
 
    public static ManualLogSource Log;
    public static ConfigEntry<KeyCode> keythatturnson;
@@ -32,10 +32,10 @@ public class Plugin : BasePlugin
       shownames = base.Config.Bind("Appearance", "showplayernames", true, "show names of the players");
       // Types injected into Il2Cpp have to be registered before AddComponent can attach them.
       ClassInjector.RegisterTypeInIl2Cpp<overlaything>();
-      GameObject theomg = new GameObject("modtolocatefriends");
+      GameObject theobject = new GameObject("modtolocatefriends");
       // This keeps the overlay object and its on or off state alive across scene loads.
-      Object.DontDestroyOnLoad(theomg);
-      theomg.AddComponent<overlaything>();
+      Object.DontDestroyOnLoad(theobject);
+      theobject.AddComponent<overlaything>();
       Log.LogInfo("player locate loaded");
    }
 }

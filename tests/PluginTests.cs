@@ -21,7 +21,7 @@ public class PluginTests
       GUI.color = Color.white;
       Directory.SetCurrentDirectory(Directory.CreateTempSubdirectory().FullName);
       Directory.CreateDirectory("BepInEx/config");
-      File.WriteAllText("BepInEx/config/" + Plugin.ourrguidd + ".cfg", config);
+      File.WriteAllText("BepInEx/config/" + Plugin.ourguid + ".cfg", config);
       Console.SetOut(log);
       new Plugin().Load();
       PlayerCharacter me = Player(0f, 0f, 0f);
