@@ -108,7 +108,7 @@ namespace modtolocatefriends
          Vector3 evenmore;
          
          bool onthescreen;
-         bool behindscreen;
+         bool infrontofcamera;
          if (target.cameraTransform != null) 
          { 
             liketheTransform = target.cameraTransform;
@@ -123,19 +123,19 @@ namespace modtolocatefriends
 
          // Viewport z is the depth in front of the camera, so this is true only for points in
          // front of it. Points behind the camera can still land inside 0..1 on x and y.
-         behindscreen = evenmore.z > 0f;
+         infrontofcamera = evenmore.z > 0f;
          onthescreen = (evenmore.x >= 0f) && (evenmore.x <= 1f) && (evenmore.y >= 0f) && (evenmore.y <= 1f);
 
-         if (!behindscreen || !onthescreen)
+         if (!infrontofcamera || !onthescreen)
          {
             return; //hes off the screen im chill it doesnt even matterrrr
          }
 
          Vector3 screenform = cameraaa.WorldToScreenPoint(Location);
-         float howmuch = screenform.x;
+         float screenx = screenform.x;
          // Screen y counts up from the bottom but GUI y counts down from the top. With a height of
          // 1080, a screen y of 300 becomes 780.
-         float high = Screen.height - screenform.y;
+         float guiy = Screen.height - screenform.y;
          //time to make the circles
          float diasize = Plugin.bignessofcircle.Value;
          if (Plugin.smallerwithdistance.Value)
@@ -143,8 +143,8 @@ namespace modtolocatefriends
             float distancebetween = Vector3.Distance(cameraaa.transform.position, Location);
             // Distances under 1 count as 1 so the division stays bounded. At 40 units 20/40 gives
             // 0.5, so a 100 px circle becomes 50 px. At 10 units it gives 2, which clamps to 1.5.
-            float distance = Mathf.Clamp(20f / Mathf.Max(distancebetween, 1f), 0.5f, 1.5f);
-            diasize *= distance; //make dude smaller or larger bro the audasity
+            float scale = Mathf.Clamp(20f / Mathf.Max(distancebetween, 1f), 0.5f, 1.5f);
+            diasize *= scale; //make dude smaller or larger bro the audasity
          }
          // GUI.color tints everything drawn after it, so it gets put back before the label is
          // drawn.
@@ -156,7 +156,7 @@ namespace modtolocatefriends
             howtheycolored = Color.green;
          }
          GUI.color = howtheycolored; //color them colors man
-         GUI.DrawTexture(new Rect(howmuch - diasize / 2f, high - diasize / 2f, diasize, diasize), textureofcirlce);
+         GUI.DrawTexture(new Rect(screenx - diasize / 2f, guiy - diasize / 2f, diasize, diasize), textureofcirlce);
          GUI.color = theorignalcolor;
 
          if (Plugin.shownames.Value)
@@ -164,7 +164,7 @@ namespace modtolocatefriends
             makeitrightstyle();
             string name = getplayerdisplayname(target);
             // The label is 160 px wide, centred on the player, and sits 2 px under the circle.
-            GUI.Label(new Rect(howmuch - 80f, high + diasize / 2f + 2f, 160f, 20f), name, designoflabel);
+            GUI.Label(new Rect(screenx - 80f, guiy + diasize / 2f + 2f, 160f, 20f), name, designoflabel);
          }
       }
       /// <summary>
