@@ -8,7 +8,7 @@ namespace modtolocatefriends
    public class overlaything : MonoBehaviour
    {
       private bool doitshow;
-      private Texture2D textureofcirlce;
+      private Texture2D textureofcircle;
       private GUIStyle designoflabel;
       /// <summary>
       /// Il2CppInterop needs this pointer constructor for injected MonoBehaviours.
@@ -51,9 +51,9 @@ namespace modtolocatefriends
       }
       private void maketexturesureitsthere()
       {
-         if (textureofcirlce == null)
+         if (textureofcircle == null)
          {
-            textureofcirlce = makedacircle(64);
+            textureofcircle = makedacircle(64);
          }
       }
       private void drawthesillycircles()
@@ -81,8 +81,8 @@ namespace modtolocatefriends
             return; //no dude real is here dude player here bro
          }
 
-         Camera cameraaa = docamerastuff(theactualplr);
-         if (cameraaa == null)
+         Camera camera = findcamera(theactualplr);
+         if (camera == null)
          {
             return; //things arent lining uppppp one issue after an actual other happp
          }
@@ -90,57 +90,57 @@ namespace modtolocatefriends
 
          for (int a = 0; a < allplayerslist.Count; a = a + 1)
          {
-            PlayerCharacter somberbro = allplayerslist[a];
-            if (somberbro == null || somberbro == theactualplr)
+            PlayerCharacter otherplr = allplayerslist[a];
+            if (otherplr == null || otherplr == theactualplr)
             {
                continue; //doesnt really make sense to count him
             }
 
 
 
-            showplr(somberbro, cameraaa);
+            showplr(otherplr, camera);
          }
       }
-      private void showplr(PlayerCharacter target, Camera cameraaa)
+      private void showplr(PlayerCharacter target, Camera camera)
       {
-         Transform liketheTransform;
+         Transform targettransform;
          Vector3 Location;
-         Vector3 evenmore;
+         Vector3 viewportpoint;
          
          bool onthescreen;
          bool infrontofcamera;
          if (target.cameraTransform != null) 
          { 
-            liketheTransform = target.cameraTransform;
+            targettransform = target.cameraTransform;
          }
          else
          {
-            liketheTransform = target.transform;
+            targettransform = target.transform;
          }
-         Location = liketheTransform.position;
+         Location = targettransform.position;
          
-         evenmore = cameraaa.WorldToViewportPoint(Location);
+         viewportpoint = camera.WorldToViewportPoint(Location);
 
          // Viewport z is the depth in front of the camera, so this is true only for points in
          // front of it. Points behind the camera can still land inside 0..1 on x and y.
-         infrontofcamera = evenmore.z > 0f;
-         onthescreen = (evenmore.x >= 0f) && (evenmore.x <= 1f) && (evenmore.y >= 0f) && (evenmore.y <= 1f);
+         infrontofcamera = viewportpoint.z > 0f;
+         onthescreen = (viewportpoint.x >= 0f) && (viewportpoint.x <= 1f) && (viewportpoint.y >= 0f) && (viewportpoint.y <= 1f);
 
          if (!infrontofcamera || !onthescreen)
          {
             return; //hes off the screen im chill it doesnt even matterrrr
          }
 
-         Vector3 screenform = cameraaa.WorldToScreenPoint(Location);
-         float screenx = screenform.x;
+         Vector3 screenpoint = camera.WorldToScreenPoint(Location);
+         float screenx = screenpoint.x;
          // Screen y counts up from the bottom but GUI y counts down from the top. With a height of
          // 1080, a screen y of 300 becomes 780.
-         float guiy = Screen.height - screenform.y;
+         float guiy = Screen.height - screenpoint.y;
          //time to make the circles
          float diasize = Plugin.bignessofcircle.Value;
          if (Plugin.smallerwithdistance.Value)
          {
-            float distancebetween = Vector3.Distance(cameraaa.transform.position, Location);
+            float distancebetween = Vector3.Distance(camera.transform.position, Location);
             // Distances under 1 count as 1 so the division stays bounded. At 40 units 20/40 gives
             // 0.5, so a 100 px circle becomes 50 px. At 10 units it gives 2, which clamps to 1.5.
             float scale = Mathf.Clamp(20f / Mathf.Max(distancebetween, 1f), 0.5f, 1.5f);
@@ -148,7 +148,7 @@ namespace modtolocatefriends
          }
          // GUI.color tints everything drawn after it, so it gets put back before the label is
          // drawn.
-         Color theorignalcolor = GUI.color;
+         Color theoriginalcolor = GUI.color;
          
          Color howtheycolored;
          if (!ColorUtility.TryParseHtmlString(Plugin.colorforcircle.Value, out howtheycolored))//whattt they fixeds the proglem because it wasnt a valid color
@@ -156,8 +156,8 @@ namespace modtolocatefriends
             howtheycolored = Color.green;
          }
          GUI.color = howtheycolored; //color them colors man
-         GUI.DrawTexture(new Rect(screenx - diasize / 2f, guiy - diasize / 2f, diasize, diasize), textureofcirlce);
-         GUI.color = theorignalcolor;
+         GUI.DrawTexture(new Rect(screenx - diasize / 2f, guiy - diasize / 2f, diasize, diasize), textureofcircle);
+         GUI.color = theoriginalcolor;
 
          if (Plugin.shownames.Value)
          {
@@ -191,7 +191,7 @@ namespace modtolocatefriends
          }
          return "Player";
       }
-      private Camera docamerastuff(PlayerCharacter theactualplr)
+      private Camera findcamera(PlayerCharacter theactualplr)
       {
          // Camera.main is null when no enabled camera is tagged MainCamera.
          if (Camera.main != null)
@@ -240,9 +240,9 @@ namespace modtolocatefriends
             while (k < howwide)
             {
                Vector2 normalpixel = new Vector2((float)k, (float)h);
-               Vector2 someval = normalpixel - originofit;
+               Vector2 offset = normalpixel - originofit;
 
-               float leng = someval.magnitude;
+               float leng = offset.magnitude;
                float howmuchwaydown = radiusthing - leng; //radius minues the distance were at so we can see the other stuff
                // Alpha fades over the last 2 px inside the edge. With a radius of 32, distance 31
                // gives 0.5, distance 30 or less gives 1, and 32 or more gives 0.
