@@ -215,8 +215,7 @@ namespace modtolocatefriends
          // This is built once and lazily, because GUI.skin can only be read inside OnGUI.
          if (designoflabel == null)
          {
-            GUIStyle debloted = GUI.skin.label; //the og style
-            designoflabel = new GUIStyle(debloted);
+            designoflabel = new GUIStyle(GUI.skin.label); //the og style
 
             designoflabel.alignment = TextAnchor.UpperCenter; //keeping it center kinda sillly but it works
             designoflabel.fontStyle = FontStyle.Bold; //we stepped up dude u see the new label style now dude
@@ -239,8 +238,7 @@ namespace modtolocatefriends
             int k = 0;
             while (k < howwide)
             {
-               Vector2 normalpixel = new Vector2((float)k, (float)h);
-               Vector2 offset = normalpixel - originofit;
+               Vector2 offset = new Vector2(k, h) - originofit;
 
                float leng = offset.magnitude;
                float howmuchwaydown = radiusthing - leng; //radius minues the distance were at so we can see the other stuff
